@@ -18,7 +18,7 @@ namespace MELVIFEN
             IAsyncResult result = testClient.BeginConnect(mServer, null, null);
 
             result.AsyncWaitHandle.WaitOne(50, true);
-            if (!result.IsCompleted)
+            if (!result.IsCompleted || !testClient.Connected)
             {
                 testClient.Close();
                 return "";
@@ -40,7 +40,7 @@ namespace MELVIFEN
             IAsyncResult result = clientSockC.BeginConnect(ip5001etC, null, null);
             // An empty return covers both an unreachable host and a timed-out connect.
             result.AsyncWaitHandle.WaitOne(50, true);
-            if (!result.IsCompleted)
+            if (!result.IsCompleted || !clientSockC.Connected)
             {
                 clientSockC.Close();
                 return ret;
