@@ -452,7 +452,7 @@ namespace MELVIFEN
             btn.IsEnabled = false;
 
             // The alert write is built from three blocks: message, receiver and relay.
-            string jsoncmd = "{\"type\":\"warning\", \"nummber\":1, \"data\":{";
+            string jsoncmd = "{\"type\":\"warning\", \"number\":1, \"data\":{";
             jsoncmd += "\"message\":{ \"delay\":" + alert_delay.Text
                 + ",\"repeat\":" + alert_repeat.Text
                 + ",\"content\":\"" + alert_content.Text + "\"},"
@@ -492,12 +492,12 @@ namespace MELVIFEN
             string typeName = cbi2.Content.ToString();
 
             // The channel number sent is the number combo index plus 1.
-            string jsoncmd = "{\"type\":\"passage\", \"nummber\":" + Convert.ToString(number.SelectedIndex + 1) + ", \"data\":{";
+            string jsoncmd = "{\"type\":\"passage\", \"number\":" + Convert.ToString(number.SelectedIndex + 1) + ", \"data\":{";
             // number, enabled and startNumber are fixed values here and are not taken from the
             // form.
             jsoncmd += "\"number\":2,\"enabled\":0,\"startNumber\":10,\"passage\":{\"type\":"
                 + (type.SelectedIndex + 1)
-                + ",\"sources\":" + (sources.SelectedIndex + 1)
+                + ",\"source\":" + (sources.SelectedIndex + 1)
                 + ",\"properties\":" + (properties.SelectedIndex + 1) + "},\"rs485\":{\"slot\":"
                 + (slot.SelectedIndex + 1)
                 + ",\"address\":" + addr.Text
