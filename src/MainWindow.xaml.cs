@@ -210,6 +210,7 @@ namespace MELVIFEN
             timeSyns.SelectedIndex = bs.system.timeSyns;
             restart.SelectedIndex = bs.system.restart == 7 ? 0 : 1;
             upstream.SelectedIndex = bs.system.upstream;
+            mode4G.SelectedIndex = bs.system.mode4G;
 
             // The location enabled flag is used directly as the combo index.
             enablegps.SelectedIndex = bs.location.enabled;
