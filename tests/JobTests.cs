@@ -3,6 +3,10 @@ using System.Net;
 using Device;
 using Xunit;
 
+// CfgNetwork waits 50 ms for a connect, which Mono completes on a pool thread: tests that block pool
+// threads in parallel can starve it, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
 namespace MELVIFEN.Tests
 {
     // The controller stand-in from stubs/, serving device.json on 127.0.0.1:5001 for the class.
