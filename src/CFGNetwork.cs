@@ -49,11 +49,12 @@ namespace MELVIFEN
             //发送指令
             Byte[] byteCarrier = System.Text.Encoding.Default.GetBytes(cmd);
             clientSockC.Send(byteCarrier);
-            // Save commands expect no reply, so the socket is closed right after sending.
+            // Save commands expect no reply, so the socket is closed right after sending; the
+            // non-empty return only tells the caller that the command went out.
             if (isSave)
             {
                 clientSockC.Close();
-                return ret;
+                return "x";
             }
             //接收结果
             Byte[] carrierR = new Byte[2048];

@@ -137,9 +137,13 @@ namespace MELVIFEN
                 + "\", \"latitude\" : \"" + latitude.Text + "\"}";
             jsoncmd += "}}";
 
-            // Writes pass true and ignore the returned string. The success box is shown whatever
-            // the device replied.
-            cn.SendToHost(CurIP, jsoncmd, true);
+            // Writes pass true and expect no reply. An empty return means the device was not
+            // reached, which is handled as offline; otherwise the success box is shown.
+            if (cn.SendToHost(CurIP, jsoncmd, true) == "")
+            {
+                ut.Offline(this);
+                return;
+            }
 
             MessageBox.Show(Properties.Resources.STR_WRITE_OK);
 
@@ -320,7 +324,11 @@ namespace MELVIFEN
                 + "\"modbusTCP\":{\"enabled\":" + Convert.ToString(us_useModbusTCP.SelectedIndex) + "}";
             jsoncmd += "}}";
 
-            cn.SendToHost(CurIP, jsoncmd, true);
+            if (cn.SendToHost(CurIP, jsoncmd, true) == "")
+            {
+                ut.Offline(this);
+                return;
+            }
 
             MessageBox.Show(Properties.Resources.STR_WRITE_OK);
 
@@ -389,7 +397,11 @@ namespace MELVIFEN
                 + "\",\"footerUse\":" + (led_footeruse.IsChecked == true ? "1" : "0");
             jsoncmd += "}}";
 
-            cn.SendToHost(CurIP, jsoncmd, true);
+            if (cn.SendToHost(CurIP, jsoncmd, true) == "")
+            {
+                ut.Offline(this);
+                return;
+            }
 
             MessageBox.Show(Properties.Resources.STR_WRITE_OK);
 
@@ -468,7 +480,11 @@ namespace MELVIFEN
                 + ",\"time\":" + er_time.Text + "}";
             jsoncmd += "}}";
 
-            cn.SendToHost(CurIP, jsoncmd, true);
+            if (cn.SendToHost(CurIP, jsoncmd, true) == "")
+            {
+                ut.Offline(this);
+                return;
+            }
 
             MessageBox.Show(Properties.Resources.STR_WRITE_OK);
 
@@ -528,7 +544,11 @@ namespace MELVIFEN
                 + ",\"repeat\":" + cp2_repeat.SelectedIndex + "}";
             jsoncmd += "}}";
 
-            cn.SendToHost(CurIP, jsoncmd, true);
+            if (cn.SendToHost(CurIP, jsoncmd, true) == "")
+            {
+                ut.Offline(this);
+                return;
+            }
 
             MessageBox.Show(Properties.Resources.STR_WRITE_OK);
 

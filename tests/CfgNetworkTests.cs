@@ -11,6 +11,7 @@ namespace MELVIFEN.Tests
             CfgNetwork cn = new CfgNetwork();
             Assert.Equal("", cn.ValidHost("127.0.0.2"));
             Assert.Equal("", cn.SendToHost("127.0.0.2", "{\"type\":\"basics\"}", false));
+            Assert.Equal("", cn.SendToHost("127.0.0.2", "{\"type\":\"led\", \"data\":{}}", true));
         }
     }
 }

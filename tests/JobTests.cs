@@ -34,7 +34,8 @@ namespace MELVIFEN.Tests
 
         T SaveThenRead<T>(string save, string read)
         {
-            cn.SendToHost(ip, save, true);
+            // A save that reached the device must not come back empty, which means offline.
+            Assert.NotEqual("", cn.SendToHost(ip, save, true));
             return ut.Json2Object<T>(cn.SendToHost(ip, read, false));
         }
 
