@@ -436,12 +436,11 @@ namespace MELVIFEN
 
                 alert_phone1.Text = obj.receiver.number1;
                 alert_phone2.Text = obj.receiver.number2;
-                alert_phone3.Text = obj.receiver.number4;
-                // The third phone box is stored under the key number4, and the fourth and fifth
-                // boxes under number5 and number6. The save path writes them back under the same
-                // keys, so both sides must change together.
-                alert_phone4.Text = obj.receiver.number5;
-                alert_phone5.Text = obj.receiver.number6;
+                alert_phone3.Text = obj.receiver.number3;
+                // Each phone box is stored under the key of its own number. The save path writes
+                // them back under the same keys, so both sides must change together.
+                alert_phone4.Text = obj.receiver.number4;
+                alert_phone5.Text = obj.receiver.number5;
 
                 // The device numbers relays and modes from 1, and the combo index starts at 0. For
                 // example, a relay number of 1 selects index 0. Saving adds the 1 back.
@@ -471,9 +470,9 @@ namespace MELVIFEN
                 + ",\"content\":\"" + alert_content.Text + "\"},"
                 + "\"receiver\":{ \"number1\":\"" + alert_phone1.Text
                 + "\",\"number2\":\"" + alert_phone2.Text
-                + "\",\"number4\":\"" + alert_phone3.Text
-                + "\",\"number5\":\"" + alert_phone4.Text
-                + "\",\"number6\":\"" + alert_phone5.Text + "\"},"
+                + "\",\"number3\":\"" + alert_phone3.Text
+                + "\",\"number4\":\"" + alert_phone4.Text
+                + "\",\"number5\":\"" + alert_phone5.Text + "\"},"
                 + "\"relay\":{ \"number\":" + Convert.ToString(er_number.SelectedIndex + 1)
                 + ",\"mode\":" + Convert.ToString(er_mode.SelectedIndex + 1)
                 + ",\"interval\":" + er_interval.Text

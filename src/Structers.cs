@@ -176,7 +176,7 @@ namespace MELVIFEN
         /// </summary>
         public string number1 { get; set; }
         public string number2 { get; set; }
-        public string number6 { get; set; }
+        public string number3 { get; set; }
         public string number4 { get; set; }
         public string number5 { get; set; }
     }

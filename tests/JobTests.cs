@@ -100,12 +100,12 @@ namespace MELVIFEN.Tests
         {
             AlertStruct alert = SaveThenRead<AlertStruct>("{\"type\":\"warning\", \"number\":1, \"data\":{"
                 + "\"message\":{ \"delay\":20,\"repeat\":1,\"content\":\"湿度超限\"},"
-                + "\"receiver\":{ \"number1\":\"13900000001\",\"number2\":\"\",\"number4\":\"13900000003\",\"number5\":\"\",\"number6\":\"13900000005\"},"
+                + "\"receiver\":{ \"number1\":\"13900000001\",\"number2\":\"\",\"number3\":\"13900000003\",\"number4\":\"\",\"number5\":\"13900000005\"},"
                 + "\"relay\":{ \"number\":2,\"mode\":1,\"interval\":30,\"time\":5}}}",
                 "{\"type\":\"warning\", \"number\":1}");
             Assert.Equal("湿度超限", alert.message.content);
-            Assert.Equal("13900000003", alert.receiver.number4);
-            Assert.Equal("13900000005", alert.receiver.number6);
+            Assert.Equal("13900000003", alert.receiver.number3);
+            Assert.Equal("13900000005", alert.receiver.number5);
             Assert.Equal(2, alert.relay.number);
         }
 
