@@ -24,6 +24,10 @@ namespace MELVIFEN
         /// </summary>
         public string CurIP { set { ip = value; } get { return ip; } }
 
+        //通道启用标志与起始编号：界面上没有对应控件，保存时写回最近一次读取的值
+        int psEnabled = 0;
+        int psStartNumber = 10;
+
         //工具库
         UtilTools ut;
         //协议库
@@ -509,9 +513,8 @@ namespace MELVIFEN
 
             // The channel number sent is the number combo index plus 1.
             string jsoncmd = "{\"type\":\"passage\", \"number\":" + Convert.ToString(number.SelectedIndex + 1) + ", \"data\":{";
-            // number, enabled and startNumber are fixed values here and are not taken from the
-            // form.
-            jsoncmd += "\"number\":2,\"enabled\":0,\"startNumber\":10,\"passage\":{\"type\":"
+            // number is the selected channel; enabled and startNumber are the values last read.
+            jsoncmd += "\"number\":" + (number.SelectedIndex + 1) + ",\"enabled\":" + psEnabled + ",\"startNumber\":" + psStartNumber + ",\"passage\":{\"type\":"
                 + (type.SelectedIndex + 1)
                 + ",\"source\":" + (sources.SelectedIndex + 1)
                 + ",\"properties\":" + (properties.SelectedIndex + 1) + "},\"rs485\":{\"slot\":"
@@ -581,6 +584,8 @@ namespace MELVIFEN
                 // Relay is 1-based as well, while message and repeat are sent and read as raw
                 // indices.
                 number.SelectedIndex = obj.number - 1;
+                psEnabled = obj.enabled;
+                psStartNumber = obj.startNumber;
 
                 type.SelectedIndex = obj.passage.type - 1;
                 sources.SelectedIndex = obj.passage.source - 1;

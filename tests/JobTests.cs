@@ -113,7 +113,7 @@ namespace MELVIFEN.Tests
         public void ChannelIsSavedAndReadBack()
         {
             PsStruct ps = SaveThenRead<PsStruct>("{\"type\":\"passage\", \"number\":1, \"data\":{"
-                + "\"number\":2,\"enabled\":0,\"startNumber\":10,\"passage\":{\"type\":2,\"source\":1,\"properties\":2},"
+                + "\"number\":1,\"enabled\":1,\"startNumber\":10,\"passage\":{\"type\":2,\"source\":1,\"properties\":2},"
                 + "\"rs485\":{\"slot\":2,\"address\":3,\"baudRate\":115200,\"register\":4,\"number\":1,\"type\":\"采集设备\"},"
                 + "\"checkpoint1\":{\"name\":\"温度\",\"unit\":\"℃\",\"upper\":50,\"lower\":-10,\"a\":1,\"b\":0,\"difference\":1,\"relay\":2,\"message\":1,\"repeat\":0}"
                 + ",\"checkpoint2\":{\"name\":\"湿度\",\"unit\":\"%RH\",\"upper\":80,\"lower\":20,\"a\":1,\"b\":0,\"difference\":3,\"relay\":1,\"message\":0,\"repeat\":1}}}",
