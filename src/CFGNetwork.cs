@@ -36,8 +36,8 @@ namespace MELVIFEN
             Byte[] recvResult = new Byte[2048];
 
             Socket clientSockC = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp);
-            IPEndPoint ip5001etC = new IPEndPoint(IPAddress.Parse(ip), 5001);
-            IAsyncResult result = clientSockC.BeginConnect(ip5001etC, null, null);
+            IPEndPoint mServer = new IPEndPoint(IPAddress.Parse(ip), 5001);
+            IAsyncResult result = clientSockC.BeginConnect(mServer, null, null);
             // An empty return covers both an unreachable host and a timed-out connect.
             result.AsyncWaitHandle.WaitOne(50, true);
             if (!result.IsCompleted || !clientSockC.Connected)
@@ -76,8 +76,7 @@ namespace MELVIFEN
                 // Shrinks the buffer so decoding does not append trailing zero characters; 30
                 // received bytes leave a 30-byte array.
                 Array.Resize(ref recvResult, ut.GetByteActualLength(carrierR));
-                var nd = System.Text.Encoding.Default.GetString(recvResult);
-                ret = nd;
+                ret = System.Text.Encoding.Default.GetString(recvResult);
             }
 
             clientSockC.Close();
