@@ -111,10 +111,8 @@ namespace MELVIFEN
                 MessageBox.Show(MELVIFEN.Properties.Resources.STR_WAIT);
                 return;
             }
-            HostData hd01 = new HostData();
-            // The new instance above is discarded; a null selection, such as a click on empty
-            // space, returns early.
-            hd01 = eqlist.SelectedItem as HostData;
+            // A null selection, such as a click on empty space, returns early.
+            HostData hd01 = eqlist.SelectedItem as HostData;
             if (hd01 == null)
             {
                 return;

@@ -41,7 +41,7 @@ namespace MELVIFEN
             InitializeComponent();
 
             //记录连接窗口，用于连接窗口关闭时做处理
-            wndLogin = Application.Current.Windows.Cast<Window>().FirstOrDefault(window => window is LoginWnd) as LoginWnd;
+            wndLogin = Application.Current.Windows.Cast<Window>().FirstOrDefault(window => window is LoginWnd);
 
             ut = new UtilTools();
             cn = new CfgNetwork();
